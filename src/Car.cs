@@ -221,6 +221,7 @@ public class Car : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
+        audioSource.PlayOneShot(crash);
     }
 
     public void PlayRadio()
