@@ -196,6 +196,8 @@ static class Program
             var vector = new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
             return type == typeof(Vector2) ? (Vector2)vector : vector;
         }
+        // PATH:Comp.member... names an object that a component holds, e.g. Managers:CampaignManager.categories.0
+        if (!type.IsValueType && s.Contains(':')) return Member(s.Split(':')[0], s.Split(':')[1], out _, out _);
         return Convert.ChangeType(s, type);
     }
 
