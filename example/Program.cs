@@ -140,7 +140,7 @@ static class Program
     static object Target(string path, Type type)
     {
         if (type == typeof(GameObject)) return Find(path);
-        if (!typeof(Component).IsAssignableFrom(type)) return null;
+        if (path == "-" || !typeof(Component).IsAssignableFrom(type)) return null;
         return Find(path).components.FirstOrDefault(type.IsInstanceOfType) ?? throw new Exception("no " + type.Name + " at " + path);
     }
 
