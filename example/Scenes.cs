@@ -239,6 +239,7 @@ static class Scenes
         GameObject planet = New("SolarSystem/Earth", typeof(Animator));
         solar.planets = new[] { solar.solarSystem, solar.sun, planet };
         solar.directionalLight = New("SolarSystem/Light", typeof(Light));
+        New("SolarSystem/Canvas");
         solar.buttonSolarSystem = Button("SolarSystem/Canvas/BackToSystem", solar, "ShowSolarSystem");
         Button("SolarSystem/Canvas/Sun", solar, "ShowPlanet", solar.sun);
         Button("SolarSystem/Canvas/Earth", solar, "ShowPlanet", planet);
