@@ -168,7 +168,8 @@ static class Program
     {
         Type type = FindType(name.Split('.')[0]);
         object target = Target(path, type);
-        foreach (MethodInfo m in type.GetMethods(All & ~BindingFlags.DeclaredOnly).Where(m => m.Name == name.Split('.')[1]))
+        int words = arg.Length == 0 ? 0 : arg.Split(' ').Length;
+        foreach (MethodInfo m in type.GetMethods(All & ~BindingFlags.DeclaredOnly).Where(m => m.Name == name.Split('.')[1]).OrderBy(m => m.GetParameters().Length != words))
         {
             ParameterInfo[] ps = m.GetParameters();
             string[] parts = arg.Length == 0 ? new string[0] : arg.Split(' ', Math.Max(ps.Length, 1));
