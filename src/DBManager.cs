@@ -42,25 +42,29 @@ public class DBManager : MonoBehaviour
 
     private IEnumerator LoadData()
     {
-        WWW geo = new WWW(geoUrl);
-        yield return geo;
-        geoData = geo.error == null ? JsonConvert.DeserializeObject<GeoData>(geo.text) : null;
+        using (WWW geo = new WWW(geoUrl))
+        {
+            yield return geo;
+            geoData = geo.error == null ? JsonConvert.DeserializeObject<GeoData>(geo.text) : null;
+        }
         // Without a country only the campaigns open to all countries are in region.
         if (geoData == null || geoData.Status != GeoData.SuccessResult)
         {
             geoData = new GeoData { CountryCode = string.Empty };
         }
 
-        WWW customers = new WWW(databaseUrl + "customers.json");
-        WWW categories = new WWW(databaseUrl + "categories.json");
-        WWW campaigns = new WWW(databaseUrl + "campaigns.json");
-        yield return customers;
-        yield return categories;
-        yield return campaigns;
+        using (WWW customers = new WWW(databaseUrl + "customers.json"))
+        using (WWW categories = new WWW(databaseUrl + "categories.json"))
+        using (WWW campaigns = new WWW(databaseUrl + "campaigns.json"))
+        {
+            yield return customers;
+            yield return categories;
+            yield return campaigns;
 
-        onCustomersLoaded.Invoke(JsonConvert.DeserializeObject<List<Customer>>(customers.text));
-        onCategoriesLoaded.Invoke(JsonConvert.DeserializeObject<List<CampaignCategory>>(categories.text));
-        onCampaignsLoaded.Invoke(JsonConvert.DeserializeObject<List<Campaign>>(campaigns.text));
+            onCustomersLoaded.Invoke(JsonConvert.DeserializeObject<List<Customer>>(customers.text));
+            onCategoriesLoaded.Invoke(JsonConvert.DeserializeObject<List<CampaignCategory>>(categories.text));
+            onCampaignsLoaded.Invoke(JsonConvert.DeserializeObject<List<Campaign>>(campaigns.text));
+        }
         dateLastDBLoad = DateTime.Now;
     }
 }
