@@ -87,12 +87,14 @@ public class ARTests
             "hold W", "frames 10", "get " + Car + " Car.Speed", "set " + Car + " Car.UseNitro true", "frames 10", "get " + Car + " Car.Speed",
             "get " + Car + " AudioSource.pitch", "get " + Car + " AudioSource.volume", "get " + Placed + "Controls/Tacho Transform.localEulerAngles.z",
             "hold D", "frames 10", "get " + Car + " Transform.localEulerAngles.y", "release W", "release D", "hold S", "frames 2",
-            "get " + Car + " Car.Speed", "get " + Car + "/LightsBack Renderer.material.color.a", "get Skidmarks Skidmarks.sections.2.LastIndex"]);
+            "get " + Car + " Car.Speed", "get " + Car + "/LightsBack Renderer.material.color.a", "get Skidmarks Skidmarks.sections.2.LastIndex",
+            "get " + Car + "/WheelLeft Transform.localEulerAngles.z"]);
         float[] v = Values(output).Select(float.Parse).ToArray();
         Assert.Equal([1 / 300f, 10 / 300f, 30 / 300f], v[..3], (a, b) => Math.Abs(a - b) < 1e-4);
         Assert.Equal([0.5f, v[2] * 2, 80 - v[2] * 150], v[3..6], (a, b) => Math.Abs(a - b) < 1e-3);
         Assert.NotEqual(0f, v[6]);
-        Assert.Equal([0f, 0.5f, 0f], v[7..]);
+        Assert.Equal([0f, 0.5f, 0f], v[7..10]);
+        Assert.NotEqual(0f, v[10]);
     }
 
     [Fact]
