@@ -88,7 +88,7 @@ static class Program
             case "screen": Screen.width = int.Parse(w[1]); Screen.height = int.Parse(w[2]); Screen.dpi = F(3); break;
             case "pause":
             case "resume":
-                foreach (Behaviour b in Engine.Active().SelectMany(g => g.components).OfType<Behaviour>().ToList()) Engine.Send(b, "OnApplicationPause", w[0] == "pause");
+                foreach (Behaviour b in Object.FindObjectsOfType<Behaviour>()) Engine.Send(b, "OnApplicationPause", w[0] == "pause");
                 break;
             case "marker":
                 CloudRecoBehaviour reco = Object.FindObjectOfType<CloudRecoBehaviour>();

@@ -47,8 +47,7 @@ namespace UnityEngine
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this); else Engine.roots.Add(gameObject);
             if (worldPositionStays) { position = pos; rotation = rot; }
-            if (!was && gameObject.activeInHierarchy) Engine.Wake(gameObject);
-            if (was && !gameObject.activeInHierarchy) Engine.Sleep(gameObject);
+            Engine.ActivityChanged(gameObject, was);
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
