@@ -4,8 +4,7 @@ public class ActivateToggle : MonoBehaviour
 {
     public void Toggle(GameObject gameObjectToToggle)
     {
-        // Uses activeInHierarchy, so an object hidden by an inactive parent is made active rather
-        // than hidden.
-        gameObjectToToggle.SetActive(!gameObjectToToggle.activeInHierarchy);
+        // Uses activeSelf, so an object under an inactive parent is toggled by its own flag.
+        gameObjectToToggle.SetActive(!gameObjectToToggle.activeSelf);
     }
 }

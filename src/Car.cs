@@ -183,13 +183,14 @@ public class Car : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the pose captured in Start and clears inputs, so the car does not keep driving
-    /// after a reset.
+    /// Restores the pose captured in Start and clears velocity and inputs, so the car does not keep
+    /// driving after a reset.
     /// </summary>
     public void Reset()
     {
         transform.localPosition = initialPosition;
         transform.localRotation = initialRotation;
+        rb.velocity = Vector3.zero;
         radio.Pause();
 
         inputForward = false;

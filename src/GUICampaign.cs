@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// Campaign tile. A press held over one second without moving shows the delete prompt and cancels
 /// the click that follows.
 /// </summary>
-public class GUICampaign : MonoBehaviour, IPointerDownHandler {
+public class GUICampaign : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
     public Image customerLogo;
     public Image image;
     public LocalizedText textTitle;
@@ -62,6 +62,12 @@ public class GUICampaign : MonoBehaviour, IPointerDownHandler {
         wasLongPress = false;
     }
 
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        // A release ends the press, so only a press still held after one second is a long press.
+        timeDown = 0f;
+    }
+
     public void ShowDeleteMessage(bool show)
     {
         if (show)
@@ -108,7 +114,7 @@ public class GUICampaign : MonoBehaviour, IPointerDownHandler {
             using (WWW www = new WWW(campaign.customer.image))
             {
                 yield return www;
-                texture = www.texture;
+                texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
             }
         }
 
@@ -143,7 +149,7 @@ public class GUICampaign : MonoBehaviour, IPointerDownHandler {
                 using (WWW www = new WWW(imageUrl))
                 {
                     yield return www;
-                    texture = www.texture;
+                    texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
                 }
             }
 

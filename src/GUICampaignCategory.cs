@@ -19,6 +19,8 @@ public class GUICampaignCategory : MonoBehaviour
     public void Init(CampaignCategory category, bool loadImages)
     {
         this.category = category;
+        // A download still running for the previous category would show its image under this one.
+        StopAllCoroutines();
         this.text.SetLocalizedTexts(category.title);
         // Clearing the sprite lets StartLoadingImages load the image for the new category.
         this.image.sprite = null;
@@ -60,7 +62,7 @@ public class GUICampaignCategory : MonoBehaviour
             using (WWW www = new WWW(this.category.image))
             {
                 yield return www;
-                texture = www.texture;
+                texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
             }
         }
         bool offline = texture == null;

@@ -35,6 +35,11 @@ public class LocalizationManager : MonoBehaviour
             {
                 CultureInfo systemCulture = GetCultureDefualt(Application.systemLanguage);
                 string systemLanguage = systemCulture != null ? systemCulture.TwoLetterISOLanguageName : "en";
+                // The app's code for Czech is "cz", not the culture's "cs".
+                if (systemLanguage == "cs")
+                {
+                    systemLanguage = "cz";
+                }
                 if (!availableLanguages.Contains(systemLanguage))
                 {
                     systemLanguage = "en";

@@ -112,15 +112,15 @@ public class MenuManager : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            // Escape, which is also the Android back button, closes settings first, then leaves
-            // the campaign list, and otherwise quits.
+            // Escape, which is also the Android back button, closes settings first, then on phones
+            // leaves the campaign list for the categories, and otherwise quits.
             if (settings.activeInHierarchy)
             {
                 ShowSettings(false);
             }
-            else if (categories.activeInHierarchy)
+            else if (!tabletMode && campaigns.activeInHierarchy)
             {
-                ShowCategories(false);
+                ShowCategories(true);
             }
             else
             {

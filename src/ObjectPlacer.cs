@@ -3,8 +3,8 @@ using Vuforia;
 using UnityEngine.Events;
 
 /// <summary>
-/// Puts a given object on the surface point under the screen centre, using the last hit result that
-/// OnHitTest stored.
+/// Puts a given object on the surface point under the screen centre, using the hit result that
+/// OnHitTest stores during the test. Where no surface is hit, the object is left where it is.
 /// </summary>
 public class ObjectPlacer : MonoBehaviour {
 
@@ -16,7 +16,11 @@ public class ObjectPlacer : MonoBehaviour {
 
 	public void PlaceObject (GameObject placeObject)
 	{
+		lastHitTestResult = null;
 		planeFinderBehaviour.PerformHitTest (new Vector2 (Screen.width / 2f, Screen.height / 2f));
+		if (lastHitTestResult == null) {
+			return;
+		}
 
 		placeObject.transform.position = lastHitTestResult.Position;
 		placeObject.transform.rotation = lastHitTestResult.Rotation;

@@ -42,7 +42,7 @@ public class ARTests
     public void ScreenshotHidesTheListedUIForTheCapture()
     {
         string data = NewData();
-        string output = RunIn(data, "", "load vuforia", "frames 2", "click Canvas/Screenshot", "show");
+        string output = RunIn(data, "", "load vuforia", "frames 2", "click Canvas/Screenshot", "frames 1", "show");
         string[] shot = File.ReadAllLines(Path.Combine(data, "gallery", "screenshot1.txt"));
         Assert.Contains("Watermark", shot);
         Assert.DoesNotContain("Back", shot);
@@ -64,6 +64,8 @@ public class ARTests
         Assert.DoesNotContain("PlaceObject", screens[3] + screens[4]);
         Assert.DoesNotContain("Indicator", screens[4]);
         Assert.Contains("PlaceObject", screens[5]);
+        output = Run("load car", "frames 2", "surface 0 0 1", "frames 2", "call ARManager ARManager.RemovePlanes", "click Canvas/Groups/PlaceObject/Place");
+        Assert.DoesNotContain("exception", output);
     }
 
     [Fact]
@@ -103,7 +105,7 @@ public class ARTests
         string lights = "get " + Car + "/LightsFront Renderer.material.color.a";
         string output = Run([.. PlaceCar, "click " + Placed + "Controls/Lights", lights, "click " + Placed + "Controls/Lights", lights,
             "click " + Placed + "Controls/Horn", "click " + Placed + "Controls/Radio", "click " + Placed + "Controls/Radio",
-            "hold W", "hold D", "frames 20", "click " + Placed + "Controls/Reset", "get " + Car + " Transform.localPosition", "get " + Car + " Car.inputRight"]);
+            "hold W", "hold D", "frames 20", "release W", "release D", "click " + Placed + "Controls/Reset", "frames 5", "get " + Car + " Transform.localPosition", "get " + Car + " Car.inputRight"]);
         Assert.Equal(["0.5", "0", "(0.00, 0.00, 0.00)", "False"], Values(output));
         Assert.Contains("audio Horn: play horn\nanimator Body: horn\naudio Radio: play radio\naudio Radio: pause radio\n", output);
     }

@@ -104,6 +104,8 @@ public class MenuTests
         string data = NewData();
         RunIn(data, "", Accept, "frames 5", Categories, "frames 1", "click " + Category + "0", "frames 1", "click " + Tile + "0", "frames 3");
         string press = "call " + Tile + "0 GUICampaign.OnPointerDown";
+        Assert.DoesNotContain("DeletePrompt", RunIn(data, "", "frames 5", "mouse down 500 500", press, "frames 5", "mouse up",
+            "call " + Tile + "0 GUICampaign.OnPointerUp", "frames 40", "show"));
         string output = RunIn(data, "", "frames 5", "mouse down 500 500", press, "frames 40", "mouse up", "show", "click " + Tile + "0",
             "frames 2", "click " + Tile + "0/DeletePrompt/Delete", Categories, "frames 1", "click " + Category + "0", "frames 1",
             "mouse down 500 500", "call " + Tile + "1 GUICampaign.OnPointerDown", "frames 40", "show");
@@ -148,14 +150,17 @@ public class MenuTests
     }
 
     [Fact]
-    public void BackKeyClosesSettingsThenCategoriesThenQuits()
+    public void BackKeyClosesSettingsThenTheListThenQuits()
     {
-        string output = Menu(Settings, "key Escape", "show", Categories, "frames 1", "key Escape", "show", "key Escape", "show");
+        string output = Menu(Settings, "key Escape", "show", "key Escape", "show", "key Escape", "show");
         string[] screens = output.Split("Managers");
         Assert.DoesNotContain("Language", screens[1]);
         Assert.Contains("Title: Downloaded", screens[1]);
-        Assert.DoesNotContain("Categories", screens[2]);
+        Assert.DoesNotContain("Categories", screens[1]);
+        Assert.Contains("Categories", screens[2]);
+        Assert.Equal(3, screens.Length);
         Assert.EndsWith("application quit\n", output);
+        Assert.EndsWith("application quit\n", Menu("screen 2048 1536 264", "load menu", "frames 8", "key Escape"));
     }
 
     [Fact]

@@ -1,5 +1,5 @@
-// Stand-in for the native gallery plug-in: a "screenshot" is a text file of the names of the active
-// objects, saved under persistentDataPath/gallery.
+// Stand-in for the native gallery plug-in: a "screenshot" is a text file of the names of the objects
+// active at the end of the frame, when the frame is drawn, saved under persistentDataPath/gallery.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -17,10 +17,13 @@ namespace VoxelBusters.NativePlugins
 
         public void SaveScreenshotToGallery(SaveImageToGalleryCompletion onCompletion)
         {
-            string folder = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "gallery")).FullName;
-            string file = Path.Combine(folder, "screenshot" + (Directory.GetFiles(folder).Length + 1) + ".txt");
-            File.WriteAllLines(file, Engine.Active().Select(g => g.name));
-            onCompletion(true);
+            Engine.endOfFrame.Add(() =>
+            {
+                string folder = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "gallery")).FullName;
+                string file = Path.Combine(folder, "screenshot" + (Directory.GetFiles(folder).Length + 1) + ".txt");
+                File.WriteAllLines(file, Engine.Active().Select(g => g.name));
+                onCompletion(true);
+            });
         }
     }
 }
