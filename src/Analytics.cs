@@ -31,7 +31,7 @@ public class Analytics
     /// <summary>
     /// compatibleDevice and requiredVersionUsed are sent as ints, so callers pass 0 or 1 for flags.
     /// </summary>
-    public static void ReportCamapignOpen(string campaignId, int compatibleDevice, int requiredVersionUsed)
+    public static void ReportCampaignOpen(string campaignId, int compatibleDevice, int requiredVersionUsed)
     {
         string eventName = "campaign_open";
         Dictionary<string, object> eventData = new Dictionary<string, object>
@@ -44,7 +44,7 @@ public class Analytics
         UnityEngine.Analytics.AnalyticsEvent.Custom(eventName, eventData);
     }
 
-    public static void ReportCamapignClosed(string campaignId)
+    public static void ReportCampaignClosed(string campaignId)
     {
         string eventName = "campaign_closed";
         Dictionary<string, object> eventData = new Dictionary<string, object>

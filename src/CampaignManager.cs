@@ -96,7 +96,7 @@ public class CampaignManager : MonoBehaviour
     public void StartCampaignScene(Campaign campaign, LoadSceneMode mode)
     {
         bool newerVersionRequired = campaign.requiredVersion > float.Parse(Application.version, CultureInfo.InvariantCulture);
-        Analytics.ReportCamapignOpen(campaign.id, DeviceInfo.MarkerlessAREnabled() ? 1 : 0, newerVersionRequired ? 1 : 0);
+        Analytics.ReportCampaignOpen(campaign.id, DeviceInfo.MarkerlessAREnabled() ? 1 : 0, newerVersionRequired ? 1 : 0);
         if (newerVersionRequired)
         {
             FindObjectOfType<MenuManager>().newerVersionRequired.SetActive(true);
@@ -129,7 +129,7 @@ public class CampaignManager : MonoBehaviour
     {
         if (openCampaign != null)
         {
-            Analytics.ReportCamapignClosed(openCampaign.id);
+            Analytics.ReportCampaignClosed(openCampaign.id);
             openCampaign = null;
         }
     }

@@ -33,7 +33,7 @@ public class LocalizationManager : MonoBehaviour
             // else "en".
             if (lang == string.Empty)
             {
-                CultureInfo systemCulture = GetCultureDefualt(Application.systemLanguage);
+                CultureInfo systemCulture = GetCultureDefault(Application.systemLanguage);
                 string systemLanguage = systemCulture != null ? systemCulture.TwoLetterISOLanguageName : "en";
                 // The app's code for Czech is "cz", not the culture's "cs".
                 if (systemLanguage == "cs")
@@ -63,7 +63,7 @@ public class LocalizationManager : MonoBehaviour
         }
     }
 
-    private static CultureInfo GetCultureDefualt(SystemLanguage language)
+    private static CultureInfo GetCultureDefault(SystemLanguage language)
     {
         // Compares the SystemLanguage enum name with each culture's English name, e.g. French with
         // "French". Returns null when nothing matches.
