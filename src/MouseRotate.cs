@@ -33,8 +33,8 @@ public class MouseRotate : MonoBehaviour {
 		foreach (Rotate rotate in rotateObjects) {
 			rotate.rotationEnabled = enable;
 		}
-		foreach (Rotate rotate2 in rotateAroundObjects) {
-			rotate2.rotationAroundEnabled = enable;
+		foreach (Rotate rotate in rotateAroundObjects) {
+			rotate.rotationAroundEnabled = enable;
 		}
 	}
 

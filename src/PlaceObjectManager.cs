@@ -35,18 +35,18 @@ public class PlaceObjectManager : MonoBehaviour {
 		if (placeObjectParent) {
 			// The instance is wrapped in a parent so that placement, rotation and moving act on
 			// the parent, not on the model.
-			activeObject = (GameObject)Instantiate (placeObjectParent);
+			activeObject = Instantiate (placeObjectParent);
 			activeObject.transform.localScale = Vector3.one;
 		} else {
 			activeObject = new GameObject ();
 		}
-		GameObject placeObjobj = (GameObject)Instantiate ((GameObject)placeObject);
-		placeObjobj.transform.localScale = Vector3.one;
-		placeObjobj.transform.SetParent (activeObject.transform);
+		GameObject modelCopy = Instantiate (placeObject);
+		modelCopy.transform.localScale = Vector3.one;
+		modelCopy.transform.SetParent (activeObject.transform);
 		// Sits the model at the parent's origin and activates the copy whatever state its source
 		// was in.
-		placeObjobj.transform.localPosition = Vector3.zero;
-		placeObjobj.SetActive (true);
+		modelCopy.transform.localPosition = Vector3.zero;
+		modelCopy.SetActive (true);
 		objectPlacer.PlaceObject (activeObject);
 		// Read after placement, so it gets the placed position.
 		setObjectPosition.transform.position = activeObject.transform.position;
