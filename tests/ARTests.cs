@@ -1,7 +1,7 @@
 using Xunit;
 using static Host;
 
-// Jobs 15 to 21: the AR scene "vuforia" and the campaign scenes "car" and "solarsystem".
+// The AR scene "vuforia" and the campaign scenes "car" and "solarsystem".
 public class ARTests
 {
     const string AR = "click " + Main + "AR";

@@ -1,7 +1,7 @@
 using Xunit;
 using static Host;
 
-// Job 22: components the scenes use, added to new objects; an object is made inactive first where a
+// Components the scenes use, added to new objects; an object is made inactive first where a
 // component reads its fields when it wakes, as a scene's would be set before it loads.
 public class ComponentTests
 {

@@ -1,7 +1,7 @@
 using Xunit;
 using static Host;
 
-// Jobs 1 to 14: the "menu" scene, driven as a user would.
+// The "menu" scene, driven as a user would.
 public class MenuTests
 {
     const string Settings = "click Canvas/Content/SettingsButton";
